@@ -1,0 +1,8 @@
+namespace BelneVo.Importer
+{
+  public interface ISphinxAttribute
+  {
+    string GetSphinxDefinition ();
+    string GetSphinxAttrType (); 
+  }
+}

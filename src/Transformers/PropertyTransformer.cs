@@ -1,0 +1,21 @@
+using System;
+
+namespace BelneVo.Importer.Transformers
+{
+  [Serializable]
+  public abstract class PropertyTransformer: Transformer
+  {
+    public abstract bool TransformProperty (ServerProcessContext context, Property property);
+
+    public override bool Transform(ServerProcessContext context)
+    {
+      Init(context);
+      foreach (Property property in context.RecordProperties)
+      {
+        TransformProperty(context, property);
+      }
+      Done(context);
+      return true;
+    }
+  }
+}
