@@ -58,7 +58,7 @@ namespace BelneVo.Importer.Transformers
       while (true)
       {
         string targetId = Mapping.GetTarget(sourceId);
-        if (targetId == null)
+        if (string.IsNullOrEmpty(targetId))
         {
           if (TryToFixCategory(context))
             continue;

@@ -36,9 +36,7 @@ namespace BelneVo.Importer.Transformers
         {
           property.Value = File.ReadAllBytes(fileName);
 
-          var resolvedFileNames = (SerializableDictionary<string, object>) context.Data;
-          var fileNames = (List<string>) resolvedFileNames["ResolvedFileNames"];
-          fileNames.Add(fileName);
+          context.ResolvedFileNames.Add(fileName);
         }
         else
         {

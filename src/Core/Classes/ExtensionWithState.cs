@@ -1,0 +1,9 @@
+using System;
+
+namespace BelneVo.Core.Classes
+{
+    [Serializable]
+    public abstract class ExtensionWithState : Extension
+    {
+    }
+}

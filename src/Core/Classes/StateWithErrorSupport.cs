@@ -1,0 +1,10 @@
+using System;
+
+namespace BelneVo.Core.Classes
+{
+    [Serializable]
+    public class StateWithErrorSupport
+    {
+        public int Value { get; set; }
+    }
+}

@@ -1,0 +1,67 @@
+namespace BelneVo.Importer.Importers {
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Xml.Serialization;
+    using BelneVo.Core.Classes;
+
+    /// <summary>
+    /// Imports the result-record list files (*.xml, each a list of ResultRecord) of SourceFolder;
+    /// a file's name is its record id.
+    /// </summary>
+    [Serializable]
+    public sealed class ResultRecordListImporter : Import {
+        private readonly List<string> _failedIds = new List<string>();
+
+        [XmlAttribute]
+        public string SourceFolder { get; set; }
+
+        /// <summary>
+        /// Where the files that the records point to are moved once stored.
+        /// </summary>
+        [XmlAttribute]
+        public string CompletedFolder { get; set; }
+
+        /// <summary>
+        /// Loads the first file, by name, that is neither processed nor failed since the source
+        /// last ran dry; when there is none, failed files are tried again on the next run.
+        /// </summary>
+        public override string GetNextRecordId(ServerProcessContext context) {
+            var id = Directory.GetFiles(SourceFolder, "*.xml")
+                .Select(Path.GetFileName)
+                .OrderBy(name => name, StringComparer.Ordinal)
+                .FirstOrDefault(name => !IsLoaded(name) && !_failedIds.Contains(name));
+            if (id == null) {
+                _failedIds.Clear();
+                FireNoAvailableRecord();
+                return "";
+            }
+
+            if (!FireLoadNeeded(id)) {
+                _failedIds.Add(id);
+            }
+            return id;
+        }
+
+        public override bool Load(string id) {
+            List<ResultRecord> records;
+            using (var stream = File.OpenRead(Path.Combine(SourceFolder, id))) {
+                records = (List<ResultRecord>) new XmlSerializer(typeof(List<ResultRecord>)).Deserialize(stream);
+            }
+
+            var result = true;
+            foreach (var record in records) {
+                result &= FireRecordLoaded(id, record);
+            }
+
+            if (!result) {
+                return false;
+            }
+
+            Processed(id);
+            FireLoadCompleted(id);
+            return true;
+        }
+    }
+}
