@@ -95,9 +95,9 @@ namespace BelneVo.Importer
         /// </param>
         public Property CreateProperty(string propertyType)
         {
-            // A bare name such as "Text" is resolved inside the PropertyTypes namespace; a dotted
-            // name is taken as a full type name.
-            if (!propertyType.Contains(".")) propertyType = "BelneVo.Importer.PropertyTypes." + propertyType;
+            // A bare name such as "Text" or "TextProperty" is resolved inside the PropertyTypes
+            // namespace; a dotted name is taken as a full type name.
+            if (!propertyType.Contains(".")) propertyType = "BelneVo.Importer.PropertyTypes." + propertyType + (propertyType.EndsWith("Property") ? "" : "Property");
             // Loads the type from the BelneVo.Importer assembly only, so property types from
             // other assemblies cannot be created here.
             var handle = Activator.CreateInstance("BelneVo.Importer", propertyType);
