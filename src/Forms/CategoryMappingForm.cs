@@ -44,8 +44,17 @@ namespace BelneVo.Importer.Forms
 
         public void Init(ServerConfig config, CategoryMappingTransformer transformer)
         {
-            _targetColumn.DataSource = config.Categories.ToList();
+            var categories = config.Categories.ToList();
+            _targetColumn.DataSource = categories;
             _grid.DataSource = transformer.Mapping;
+            // Shows a target cell by the category's Title where the grid would show its Id (Mono).
+            _grid.CellFormatting += (sender, e) =>
+            {
+                var category = categories.FirstOrDefault(c => e.ColumnIndex == 1 && c.Id == e.Value as string);
+                if (category == null) return;
+                e.Value = category.Title;
+                e.FormattingApplied = true;
+            };
         }
     }
 }

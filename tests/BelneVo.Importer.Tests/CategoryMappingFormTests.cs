@@ -24,11 +24,13 @@ namespace BelneVo.Importer.Tests
                 var ok = form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK");
                 string[] shownSources = null;
                 string[] offeredTitles = null;
+                object shownTarget = null;
                 form.Shown += (sender, e) =>
                 {
                     shownSources = grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string) r.Cells[0].Value).ToArray();
                     var target = (DataGridViewComboBoxColumn) grid.Columns[1];
                     offeredTitles = ((System.Collections.IList) target.DataSource).Cast<Category>().Select(c => c.Title).ToArray();
+                    shownTarget = grid.Rows[0].Cells[1].FormattedValue;
                     grid.Rows[0].Cells[1].Value = "boat";
                     ok.PerformClick();
                 };
@@ -36,6 +38,7 @@ namespace BelneVo.Importer.Tests
                 Assert.Equal(DialogResult.OK, form.ShowDialog());
                 Assert.Equal(new[] {"auta"}, shownSources);
                 Assert.Equal(new[] {"Cars", "Boats"}, offeredTitles);
+                Assert.Equal("Cars", shownTarget);
                 Assert.Equal("boat", transformer.Mapping.GetTarget("auta"));
             }
         }

@@ -64,6 +64,25 @@ namespace BelneVo.Importer.Tests
         }
 
         [Fact]
+        public void ASavedConfigLoadsBackWithItsExtensionsAndNoExtraDefaultFields()
+        {
+            var configFile = CopyExample();
+            var manager = new ServerConfigManager();
+
+            manager.Save(manager.Load(configFile), configFile);
+            var config = manager.Load(configFile);
+
+            Assert.Equal(8, config.Categories[0].Properties.Count);
+            Assert.IsType<ListProperty>(config.Categories[0].Properties.FindByName("Fuel"));
+            var process = config.ServerProcesses[0];
+            Assert.Same(config, process.Tree.AbstractRootNode);
+            Assert.EndsWith("source", ((ResultRecordListImporter) process.Import).SourceFolder);
+            Assert.Equal(new[] {"Init", "CategoryMapping", "PropertyMapping", "FileResolver", "Converter", "FullText", "Storage", "Done"},
+                         process.Transformers.Select(t => t.Name));
+            Assert.IsType<MySqlTransformer>(process.Transformers.FindByName("Storage"));
+        }
+
+        [Fact]
         public void AnUnmappedCategoryIsRefusedWithItsId()
         {
             var config = new ServerConfig();
