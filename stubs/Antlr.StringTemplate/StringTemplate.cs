@@ -16,11 +16,8 @@ namespace Antlr.StringTemplate
 
         public StringTemplateGroup(string name, string rootDir)
         {
-            Name = name;
             _rootDir = rootDir ?? AppDomain.CurrentDomain.BaseDirectory;
         }
-
-        public string Name { get; private set; }
 
         public bool IsDefinedInThisGroup(string name)
         {

@@ -27,11 +27,5 @@ namespace BelneVo.Core.Classes
             item.Parent = Parent;
             base.InsertItem(index, item);
         }
-
-        protected override void SetItem(int index, T item)
-        {
-            item.Parent = Parent;
-            base.SetItem(index, item);
-        }
     }
 }
