@@ -77,7 +77,7 @@ namespace BelneVo.Importer
             {
                 if (property.IsFixed)
                 {
-                    if (property.DbTableName != "record")
+                    if (!string.IsNullOrEmpty(property.DbTableName) && property.DbTableName != "record")
                     {
                         Log.Warn("Invalid DBTableName \" " + property.DbTableName + "\"set in property name " + property.Name + ". It must be null or empty or \"record\".");
                     }
@@ -139,7 +139,9 @@ namespace BelneVo.Importer
                 // DateProperty's attribute definition refers to.
                 if (property is DateProperty)
                 {
-                    tsFields += "," + "UNIX_TIMESTAMP(" + property.Name + ") AS " + property.Name + "_ts ";
+                    var dbFieldName = property.DbFieldName;
+                    if (string.IsNullOrEmpty(dbFieldName)) dbFieldName = Utils.CleanPropertyName(property.Name);
+                    tsFields += "," + "UNIX_TIMESTAMP(`" + dbFieldName + "`) AS `" + property.Name + "_ts` ";
                 }
             }
 

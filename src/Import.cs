@@ -164,10 +164,12 @@ namespace BelneVo.Importer {
 
             bool res = !cancel && AutoLoad;
 
-            if (res)
-                res = Load(id);
-
-            _loadingIds.Remove(id);
+            try {
+                if (res)
+                    res = Load(id);
+            } finally {
+                _loadingIds.Remove(id);
+            }
 
             return res;
         }
@@ -253,12 +255,19 @@ namespace BelneVo.Importer {
                     var prevId = "";
                     while (true) {
                         string id = GetNextRecordId(context);
-                        // Stops on an empty id, and also when the same id comes back twice in a
-                        // row, which prevents an endless loop on a source that does not advance.
+                        // Stops on an empty id, the source being dry, and also when the same id
+                        // comes back twice in a row, which prevents an endless loop on a source
+                        // that does not advance.
                         if (string.IsNullOrEmpty(id) || id == prevId) {
+                            if (string.IsNullOrEmpty(id)) {
+                                FireNoAvailableRecord();
+                            }
                             break;
                         }
                         prevId = id;
+                        if (!IsLoaded(id)) {
+                            FireLoadNeeded(id);
+                        }
                     }
                 } catch (Exception ex) {
                     SetError(context, ex);

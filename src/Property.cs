@@ -108,8 +108,8 @@ namespace BelneVo.Importer {
 
         public virtual string RenderOutput() {
             try {
-                // The output template is cached after the first lookup, so later calls set
-                // "Property" again on the same instance.
+                // The output template is cached after the first lookup, so later calls replace
+                // "Property" on the same instance.
                 if (_outputTemplate == null) {
                     // Unlike input, the output path has no template-name folder:
                     // "Templates/TextProperty_Output".
@@ -123,6 +123,7 @@ namespace BelneVo.Importer {
                     }
                 }
 
+                _outputTemplate.RemoveAttribute("Property");
                 _outputTemplate.SetAttribute("Property", this);
                 return _outputTemplate.ToString();
             } catch (Exception ex) {

@@ -96,8 +96,7 @@ namespace BelneVo.Importer
                     transformer.InitContext(_context);
                 }
 
-                // Handlers are added on every Start, so starting twice without recreating the
-                // import makes each event fire them twice.
+                // Handlers are added on every Start and removed again by Stop.
                 Import.LoadNeeded += ImporterLoadNeeded;
                 Import.LoadCompleted += ImporterLoadCompleted;
                 Import.RecordLoaded += ImporterRecordLoaded;
@@ -155,7 +154,14 @@ namespace BelneVo.Importer
 
         public void Stop()
         {
-            if (Import != null) Import.Stop();
+            if (Import != null)
+            {
+                Import.Stop();
+                Import.LoadNeeded -= ImporterLoadNeeded;
+                Import.LoadCompleted -= ImporterLoadCompleted;
+                Import.RecordLoaded -= ImporterRecordLoaded;
+                Import.NoAvailableRecord -= ImporterNoAvailableRecord;
+            }
 
             // DoneContext is called even if Start failed or never ran, in which case the context
             // may be null.

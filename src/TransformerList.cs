@@ -28,6 +28,8 @@ namespace BelneVo.Importer
           return false;
         }
         transformer.Done(context);
+        if (!result)
+          return false;
       }
       return result;
     }

@@ -13,6 +13,7 @@ namespace BelneVo.Importer.Importers {
     [Serializable]
     public sealed class ResultRecordListImporter : Import {
         private readonly List<string> _failedIds = new List<string>();
+        private string _lastId;
 
         [XmlAttribute]
         public string SourceFolder { get; set; }
@@ -24,24 +25,24 @@ namespace BelneVo.Importer.Importers {
         public string CompletedFolder { get; set; }
 
         /// <summary>
-        /// Loads the first file, by name, that is neither processed nor failed since the source
-        /// last ran dry; when there is none, failed files are tried again on the next run.
+        /// The first file, by name, that is neither processed nor failed since the source last ran
+        /// dry (a file given before and still not processed failed); when there is none, failed
+        /// files are tried again on the next run.
         /// </summary>
         public override string GetNextRecordId(ServerProcessContext context) {
-            var id = Directory.GetFiles(SourceFolder, "*.xml")
+            if (_lastId != null && !IsLoaded(_lastId)) {
+                _failedIds.Add(_lastId);
+            }
+
+            _lastId = Directory.GetFiles(SourceFolder, "*.xml")
                 .Select(Path.GetFileName)
                 .OrderBy(name => name, StringComparer.Ordinal)
                 .FirstOrDefault(name => !IsLoaded(name) && !_failedIds.Contains(name));
-            if (id == null) {
+            if (_lastId == null) {
                 _failedIds.Clear();
-                FireNoAvailableRecord();
                 return "";
             }
-
-            if (!FireLoadNeeded(id)) {
-                _failedIds.Add(id);
-            }
-            return id;
+            return _lastId;
         }
 
         public override bool Load(string id) {

@@ -47,9 +47,11 @@ namespace BelneVo.Importer.Transformers
       if (!ShowMapperFormOnError)
         return false;
 
-      var mapperForm = new CategoryMappingForm();
-      mapperForm.Init(context.ServerConfig, this);
-      return mapperForm.ShowDialog() == DialogResult.OK;
+      using (var mapperForm = new CategoryMappingForm())
+      {
+        mapperForm.Init(context.ServerConfig, this);
+        return mapperForm.ShowDialog() == DialogResult.OK;
+      }
     }
 
     public override bool Transform(ServerProcessContext context)

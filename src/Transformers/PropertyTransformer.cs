@@ -10,12 +10,13 @@ namespace BelneVo.Importer.Transformers
     public override bool Transform(ServerProcessContext context)
     {
       Init(context);
+      bool result = true;
       foreach (Property property in context.RecordProperties)
       {
-        TransformProperty(context, property);
+        result &= TransformProperty(context, property);
       }
       Done(context);
-      return true;
+      return result;
     }
   }
 }

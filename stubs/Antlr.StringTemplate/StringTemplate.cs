@@ -50,6 +50,11 @@ namespace Antlr.StringTemplate
             _template.Add(name, value);
         }
 
+        public void RemoveAttribute(string name)
+        {
+            _template.Remove(name);
+        }
+
         public override string ToString()
         {
             return _template.Render();

@@ -17,7 +17,7 @@ namespace BelneVo.Importer.Tests
             car.Properties.Add(new NumberProperty {Name = "Car.Price", DbFieldName = "Price", Bits = 16, Indexed = true, Mode = PropertyMode.FullTextAttribute});
             car.Properties.Add(new TextProperty {Name = "Engine type", MaxLength = 300});
             car.Properties.Add(new BoolProperty {Name = "Sold"});
-            car.Properties.Add(new DateProperty {Name = "Registered", Mode = PropertyMode.FullTextAttribute});
+            car.Properties.Add(new DateProperty {Name = "Car.Registered", DbFieldName = "Registered", Mode = PropertyMode.FullTextAttribute});
             car.Properties.Add(new LocationProperty {Name = "Place", Mode = PropertyMode.FullTextAttribute});
             var fuel = new ListProperty {Name = "Fuel"};
             fuel.Options.Add(new Option {Value = "0", Text = "petrol"});
@@ -54,8 +54,8 @@ namespace BelneVo.Importer.Tests
             var config = CreateCar().GenerateFulltextConfig(Utils.GetFolder() + "Schema/sphinx.conf");
 
             var attributes = config.Split('\n').Where(line => line.StartsWith("sql_attr_")).ToArray();
-            Assert.Equal(new[] {"sql_attr_timestamp=rec_original_time_ts", "sql_attr_uint=Car.Price:16", "sql_attr_timestamp = Registered_ts"}, attributes);
-            Assert.Contains("c.* ,UNIX_TIMESTAMP(Registered) AS Registered_ts ", config);
+            Assert.Equal(new[] {"sql_attr_timestamp=rec_original_time_ts", "sql_attr_uint=Car.Price:16", "sql_attr_timestamp = Car.Registered_ts"}, attributes);
+            Assert.Contains("c.* ,UNIX_TIMESTAMP(`Registered`) AS `Car.Registered_ts` ", config);
             Assert.Contains("source Car", config);
             Assert.DoesNotContain("{", config.Replace("\n{", ""));
         }
@@ -93,6 +93,7 @@ namespace BelneVo.Importer.Tests
                          "<p></p><p>{Unknown}</p>", html);
             var price = car.Properties.FindByName("Car.Price");
             price.Value = 185000;
+            Assert.Equal("185000", price.RenderOutput());
             Assert.Equal("185000", price.RenderOutput());
         }
     }

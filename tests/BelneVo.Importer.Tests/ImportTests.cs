@@ -58,9 +58,24 @@ namespace BelneVo.Importer.Tests
             var processed = Directory.GetFiles(Utils.GetFolder(), "*ProcessedRecordIds.txt").Single();
             Assert.Equal(new[] {"01-cars.xml"}, File.ReadAllLines(processed));
 
+            // Started again, the same process stores a new car once and refuses a car whose photo is missing.
+            File.WriteAllText(Path.Combine(folder, "source", "03-cars.xml"), CarList("Skoda Superb"));
+            File.WriteAllText(Path.Combine(folder, "source", "04-cars.xml"), CarList("Skoda Yeti", "file:///missing.png"));
+            Assert.True(config.ServerProcesses[0].Start());
+            Assert.Equal(new[] {"Skoda Octavia 1.9 TDI", "Skoda Fabia 1.2", "Skoda Superb"},
+                         TestSupport.Query("SELECT rec_title FROM record ORDER BY rec_id").Select(row => (string) row[0]));
+            Assert.Equal(new[] {"01-cars.xml", "03-cars.xml"}, File.ReadAllLines(processed));
+
             var restarted = new ServerConfigManager().Load(configFile);
             Assert.True(restarted.ServerProcesses[0].Start());
-            Assert.Equal(2, TestSupport.Query("SELECT rec_id FROM record").Count);
+            Assert.Equal(3, TestSupport.Query("SELECT rec_id FROM record").Count);
+        }
+
+        private static string CarList(string title, string photo = "")
+        {
+            return "<ArrayOfResultRecord><ResultRecord CategoryId=\"auta-osobni\"><ResultFields>" +
+                   "<ResultField PropertyName=\"Title\">" + title + "</ResultField>" +
+                   "<ResultField PropertyName=\"Photo\">" + photo + "</ResultField></ResultFields></ResultRecord></ArrayOfResultRecord>";
         }
 
         [Fact]
