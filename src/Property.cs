@@ -160,7 +160,7 @@ namespace BelneVo.Importer {
         /// Shallow copy: the clone shares Converters, Value and the template group with the
         /// original.
         /// </summary>
-        public virtual Property SallowClone() {
+        public virtual Property ShallowClone() {
             return (Property) MemberwiseClone();
         }
 

@@ -39,7 +39,7 @@ namespace BelneVo.Importer.Transformers
           continue;
         }
 
-        Property clone = prop.SallowClone();
+        Property clone = prop.ShallowClone();
         clone.Value = resultField.Value;
 
 

@@ -36,12 +36,12 @@ namespace BelneVo.Importer.Tests
             context.InitRecord(new ResultRecord());
             context.RecordCategory = category;
             context.FullText = "full text";
-            var fixedTitle = category.Properties.FindByName("Title").SallowClone();
+            var fixedTitle = category.Properties.FindByName("Title").ShallowClone();
             fixedTitle.Value = title;
             context.RecordProperties.Add(fixedTitle);
             foreach (var property in category.Properties.Where(p => !p.IsFixed))
             {
-                var clone = property.SallowClone();
+                var clone = property.ShallowClone();
                 clone.Value = values[context.RecordProperties.Count - 1];
                 clone.DbTableName = category.TableName;
                 context.RecordProperties.Add(clone);
