@@ -73,7 +73,7 @@ namespace BelneVo.Importer
         /// </summary>
         public Property DetectPropertyType()
         {
-            var property = (Property)new TextProperty();
+            Property property = new TextProperty();
             // Image is tried before Number because a converter type alone can mark a field as an
             // image.
             if (ImageProperty.SupportsValues(this)) property = new ImageProperty();

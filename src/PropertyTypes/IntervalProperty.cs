@@ -22,8 +22,7 @@ namespace BelneVo.Importer.PropertyTypes
 
         public override ConverterList CreateConverters()
         {
-            var converters = new ConverterList();
-            return converters;
+            return new ConverterList();
         }
 
         /// <summary>

@@ -21,8 +21,7 @@ namespace BelneVo.Importer.PropertyTypes
 
     public override ConverterList CreateConverters ()
     {
-      ConverterList result = new ConverterList ();
-      return result;
+      return new ConverterList ();
     }
 
     public override string GetDbType()

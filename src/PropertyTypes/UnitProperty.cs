@@ -23,11 +23,8 @@ namespace BelneVo.Importer.PropertyTypes
     public static bool SupportsValues (PropertyData propertyData)
     {
       // Load units file
-      var path = "";
+      var path = Utils.GetFolder() + "units.xml";
       IUnitConverter converter = UnitConverter.InterfaceFactory.CreateUnitConverter();
-
-      if (string.IsNullOrEmpty(path))
-        path = Utils.GetFolder() + "units.xml";
 
       if (converter.LoadUnitsFile (path) != UnitResult.Success)
         return false;

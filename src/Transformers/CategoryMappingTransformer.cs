@@ -33,8 +33,7 @@ namespace BelneVo.Importer.Transformers
 
       foreach (CategoryMapping categoryMapping in Mapping)
       {
-        CategoryMapping mapping = categoryMapping;
-        var category = context.ServerConfig.Categories.FirstOrDefault(c => c.Id == mapping.Target);
+        var category = context.ServerConfig.Categories.FirstOrDefault(c => c.Id == categoryMapping.Target);
         if (category == null)
           throw new RequiredPropertyException(context, this, "Target category not found: " + categoryMapping.Target);
       }

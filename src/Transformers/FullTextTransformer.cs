@@ -29,7 +29,7 @@ namespace BelneVo.Importer.Transformers
       if (property.Mode != PropertyMode.FullText)
         return true;
 
-      if ((property as FullTextProperty) != null)
+      if (property is FullTextProperty)
       {
          var ftprop = property as FullTextProperty;
          _fulltext.Append(ftprop.GetFullTextValue() + " ");
