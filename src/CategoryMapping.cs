@@ -24,11 +24,6 @@ namespace BelneVo.Importer {
         /// </summary>
         public string GetTarget(string source) {
             CategoryMapping mapping = this.FirstOrDefault(m => m.Source == source);
-            // The retry runs the same exact lookup, so it never finds a match the first search
-            // missed.
-            if (mapping == null) {
-                mapping = this.FirstOrDefault(m => m.Source == source);
-            }
 
             if (mapping != null) {
                 return mapping.Target;
