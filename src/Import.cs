@@ -258,10 +258,11 @@ namespace BelneVo.Importer {
                         // Stops on an empty id, the source being dry, and also when the same id
                         // comes back twice in a row, which prevents an endless loop on a source
                         // that does not advance.
-                        if (string.IsNullOrEmpty(id) || id == prevId) {
-                            if (string.IsNullOrEmpty(id)) {
-                                FireNoAvailableRecord();
-                            }
+                        if (string.IsNullOrEmpty(id)) {
+                            FireNoAvailableRecord();
+                            break;
+                        }
+                        if (id == prevId) {
                             break;
                         }
                         prevId = id;
